@@ -1,0 +1,10 @@
+using csgl;
+
+namespace MyShooter
+{
+    interface IFrame
+    {
+        string getName();
+        void setName(string pn);
+    }
+}

@@ -1,0 +1,8 @@
+namespace MyShooter
+{
+    interface IGLCommand
+    {
+        byte getType();
+        void setType(byte pt);
+    }
+}

@@ -1,0 +1,8 @@
+namespace MyShooter
+{
+    struct md2_compressed_texture
+    {
+        public short s;
+        public short t;
+    };
+}

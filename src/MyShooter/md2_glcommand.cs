@@ -1,0 +1,8 @@
+namespace MyShooter
+{
+    struct md2_glcommand
+    {
+        public float s, t;
+        public int index;
+    };
+}
