@@ -267,11 +267,11 @@ namespace MyShooter
                     for (i = 0; i < _mesh.glCommandPool.Count; i++)
                     {
 
-                        if (_mesh.glCommandPool[i].getType() == 2)
+                        if (_mesh.glCommandPool[i].getType() == 1)
                         {
                             Gl.glBegin(Gl.GL_TRIANGLE_STRIP);
                         }
-                        if (_mesh.glCommandPool[i].getType() == 1)
+                        if (_mesh.glCommandPool[i].getType() == 2)
                         {
                             Gl.glBegin(Gl.GL_TRIANGLE_FAN);
                         }
@@ -580,17 +580,17 @@ namespace MyShooter
         }
         public void LoadObjects()
         {
-            md2 = new MyMd2("Models\\Chaingunner\\chaingunner_body.md2", 0.0f, 0.0f, 0.0f);
-            md2.LoadTextures("Models\\Chaingunner\\Textures\\chaingunner_body.png");
+            md2 = new MyMd2("Models/Chaingunner/chaingunner_body.md2", 0.0f, 0.0f, 0.0f);
+            md2.LoadTextures("Models/Chaingunner/Textures/chaingunner_body.png");
 
-            md21 = new MyMd2("Models\\Chaingunner\\chaingunner_head.md2", 0.0f, 0.0f, 0.0f);
-            md21.LoadTextures("Models\\Chaingunner\\Textures\\chaingunner_head1.png");
+            md21 = new MyMd2("Models/Chaingunner/chaingunner_head.md2", 0.0f, 0.0f, 0.0f);
+            md21.LoadTextures("Models/Chaingunner/Textures/chaingunner_head1.png");
 
-            md22 = new MyMd2("Models\\Chaingunner\\chaingunner_weapon.md2", 0.0f, 0.0f, 0.0f);
-            md22.LoadTextures("Models\\Chaingunner\\Textures\\chaingunner_weapon.png");
+            md22 = new MyMd2("Models/Chaingunner/chaingunner_weapon.md2", 0.0f, 0.0f, 0.0f);
+            md22.LoadTextures("Models/Chaingunner/Textures/chaingunner_weapon.png");
 
-            md23 = new MyMd2("Models\\Chaingunner\\chaingunner_mf.md2", 0.0f, 0.0f, 0.0f);
-            md23.LoadTextures("Models\\Chaingunner\\Textures\\chaingunner_mf0.png");
+            md23 = new MyMd2("Models/Chaingunner/chaingunner_mf.md2", 0.0f, 0.0f, 0.0f);
+            md23.LoadTextures("Models/Chaingunner/Textures/chaingunner_mf0.png");
         }
         public void Move()
         {
@@ -691,6 +691,45 @@ namespace MyShooter
             Gl.glPopMatrix();
             Gl.glFlush();
            
+        }
+    }    public class Ammo
+    {
+        private const float Step = 0.5f;
+        private Vector3 start;
+        private Vector3 currPos;
+        private Vector3 direction;
+        public bool friendly;
+
+        public Ammo(Vector3 start, Vector3 direction, bool friendly)
+        {
+            this.start = start;
+            this.currPos = start;
+            this.direction = new Vector3(direction.X, direction.Y, direction.Z);
+            this.direction.Normalize();
+            this.friendly = friendly;
+        }
+
+        public void Translate()
+        {
+            currPos += Step * direction;
+        }
+
+        public Vector3 getCurrPos()
+        {
+            return currPos;
+        }
+
+        public double getDistance()
+        {
+            return (currPos - start).Magnitude;
+        }
+
+        public void Draw()
+        {
+            Gl.glPushMatrix();
+            Gl.glTranslatef(currPos.X, currPos.Y, currPos.Z);
+            Tao.FreeGlut.Glut.glutSolidSphere(0.1, 10, 10);
+            Gl.glPopMatrix();
         }
     }
 }

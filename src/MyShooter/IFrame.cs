@@ -1,5 +1,3 @@
-using csgl;
-
 namespace MyShooter
 {
     interface IFrame

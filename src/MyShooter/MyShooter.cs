@@ -115,12 +115,12 @@ namespace MyShooter
                 int z = r.Next(-10, 10);
                 Opp.Add(new Opponents(x, y, camera.P, 1000.0, (z > 0 ? true : false)));
             }
-            LoadTexture("sky\\Side1.png", out BottomTex);
-            LoadTexture("sky\\Side5.png", out BackTex);
-            LoadTexture("sky\\Side2.png", out RightTex);
-            LoadTexture("sky\\Side3.png", out FrontTex);
-            LoadTexture("sky\\Side4.png", out LeftTex);
-            LoadTexture("sky\\Side6.png", out TopTex);
+            LoadTexture("sky/Side1.png", out BottomTex);
+            LoadTexture("sky/Side5.png", out BackTex);
+            LoadTexture("sky/Side2.png", out RightTex);
+            LoadTexture("sky/Side3.png", out FrontTex);
+            LoadTexture("sky/Side4.png", out LeftTex);
+            LoadTexture("sky/Side6.png", out TopTex);
         }
         public void FullScreen()
         {
