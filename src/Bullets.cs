@@ -692,7 +692,8 @@ namespace MyShooter
             Gl.glFlush();
            
         }
-    }    public class Ammo
+    }
+    public class Ammo
     {
         private const float Step = 0.5f;
         private Vector3 start;
