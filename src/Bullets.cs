@@ -431,7 +431,7 @@ namespace MyShooter
                 float fps = 1.0F / 3.0F;
                 tweenFactor += elapsedsec / fps;
 
-                if (tweenFactor > 1.0f && tweenFactor < 2.0f)
+                if (tweenFactor > 1.0f)
                 {
                     if (CurrFrameIndex > Endanime)
                     {
@@ -457,9 +457,8 @@ namespace MyShooter
                             NextFrameIndex = Startanime + 1;
                         }
                     }
-
-                    _prevFrameTime = tmp;
                 }
+                _prevFrameTime = tmp;
             }
         }
     }

@@ -125,10 +125,13 @@ namespace MyShooter
             if (iSjump)
             {
                 iSJump();
-                MoveUpward((float)jump * 90);
+                P.Y = (float)jump * 90;
             }
             else if (iSdown)
+            {
                 iSDown();
+                P.Y = iSdown ? (float)jump * 90 : 0;
+            }
             else if (!iSdown && !iSjump)
                 jump = 0;
             Gl.glTranslatef(0, -0.01f, -0.07f);

@@ -300,7 +300,7 @@ namespace MyShooter
                         if (Opp[j].Die2())
                         {
                             if (Opp[j].hasHealthPack)
-                                this.Bonus.Add(new Bonus(Opp[j].getXaxis(), Opp[j].getYaxis(), BonusType.HealthPack));
+                                this.Bonus.Add(new Bonus(Opp[j].getXaxis(), Opp[j].getZaxis(), BonusType.HealthPack));
                             Opp.RemoveAt(j);
                             int x = r.Next(-10, 10);
                             int y = r.Next(-10, 10); ;
@@ -364,7 +364,7 @@ namespace MyShooter
                 string command = "play " + m_strCurrentSoundFile;
                 mciSendString(command, null, 0, IntPtr.Zero);
             }
-            oThread.Abort();
+            Thread.CurrentThread.Abort();
         }
 
         public void StopASound()

@@ -85,6 +85,9 @@ namespace MyShooter.Tests
             game.Paint();
             game.Paint();
             Assert.True(Camera.P.Y > 0.5f);
+            for (int i = 0; i < 20; i++)
+                game.Paint();
+            Assert.Equal(0.0f, Camera.P.Y);
         }
 
         [Fact]
@@ -114,6 +117,8 @@ namespace MyShooter.Tests
         {
             Opponents target = Opponents[0];
             target.hasHealthPack = true;
+            Game.Set(target, "xaxis", 8.0);
+            Game.Set(target, "zaxis", 5.0);
             Bullets.Add(new Ammo(target.getCurrPos(), new Vector3(1, 0, 0), true));
             game.Paint();
             Assert.Equal(1, game.Get<int>("Score"));
@@ -133,12 +138,14 @@ namespace MyShooter.Tests
             game.Paint();
             Assert.DoesNotContain(target, Opponents);
             Assert.Equal(5, Opponents.Count);
-            Assert.Single(game.Get<List<Bonus>>("Bonus"));
+            Vector3 pack = Assert.Single(game.Get<List<Bonus>>("Bonus")).getCurrPos();
+            Assert.Equal(new[] { 8f, -2f, 5f }, new[] { pack.X, pack.Y, pack.Z });
         }
 
         [Fact]
         public void OpponentsFireEverySecondAndTheirBulletsCostTenHealth()
         {
+            Camera.P = new Vector3(100, 0, 100);
             foreach (Opponents o in Opponents)
                 o.lastfire = DateTime.Now.AddSeconds(-1);
             game.Paint();

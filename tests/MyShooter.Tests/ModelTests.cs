@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -58,6 +59,16 @@ namespace MyShooter.Tests
             Assert.Equal(3, model.Animate(2, 4, 2));
             Assert.Equal(2, model.Animate(2, 4, 3));
             Assert.Equal(2, model.Animate(2, 4, 0));
+
+            // a third of a second a frame: time already counted is not counted again, and a slow frame still advances
+            model.Endanime = 3;
+            model.PrevFrameTime = DateTime.Now.AddSeconds(-0.2);
+            model.UpdateModels();
+            model.UpdateModels();
+            Assert.Equal(0, model.CurrFrameIndex);
+            model.PrevFrameTime = DateTime.Now.AddSeconds(-1);
+            model.UpdateModels();
+            Assert.Equal(3, model.CurrFrameIndex);
         }
     }
 }
