@@ -551,10 +551,10 @@ namespace MyShooter
         private double zaxis = 0;
         private Vector3 _lookat;
         public int Health;
-        private MyMd2 md2;
-        private MyMd2 md21;
-        private MyMd2 md22;
-        private MyMd2 md23;
+        private MyMd2 body;
+        private MyMd2 head;
+        private MyMd2 weapon;
+        private MyMd2 muzzleFlash;
         private String Animation;
         public bool hasHealthPack;
         public double interval = 0;
@@ -579,22 +579,22 @@ namespace MyShooter
         }
         public void LoadObjects()
         {
-            md2 = new MyMd2("Models/Chaingunner/chaingunner_body.md2", 0.0f, 0.0f, 0.0f);
-            md2.LoadTextures("Models/Chaingunner/Textures/chaingunner_body.png");
+            body = new MyMd2("Models/Chaingunner/chaingunner_body.md2", 0.0f, 0.0f, 0.0f);
+            body.LoadTextures("Models/Chaingunner/Textures/chaingunner_body.png");
 
-            md21 = new MyMd2("Models/Chaingunner/chaingunner_head.md2", 0.0f, 0.0f, 0.0f);
-            md21.LoadTextures("Models/Chaingunner/Textures/chaingunner_head1.png");
+            head = new MyMd2("Models/Chaingunner/chaingunner_head.md2", 0.0f, 0.0f, 0.0f);
+            head.LoadTextures("Models/Chaingunner/Textures/chaingunner_head1.png");
 
-            md22 = new MyMd2("Models/Chaingunner/chaingunner_weapon.md2", 0.0f, 0.0f, 0.0f);
-            md22.LoadTextures("Models/Chaingunner/Textures/chaingunner_weapon.png");
+            weapon = new MyMd2("Models/Chaingunner/chaingunner_weapon.md2", 0.0f, 0.0f, 0.0f);
+            weapon.LoadTextures("Models/Chaingunner/Textures/chaingunner_weapon.png");
 
-            md23 = new MyMd2("Models/Chaingunner/chaingunner_mf.md2", 0.0f, 0.0f, 0.0f);
-            md23.LoadTextures("Models/Chaingunner/Textures/chaingunner_mf0.png");
+            muzzleFlash = new MyMd2("Models/Chaingunner/chaingunner_mf.md2", 0.0f, 0.0f, 0.0f);
+            muzzleFlash.LoadTextures("Models/Chaingunner/Textures/chaingunner_mf0.png");
         }
         public void Move()
         {
         }
-        public bool Die2()
+        public bool PlayDeath()
         {
             if (timer <= 0)
             {
@@ -615,10 +615,10 @@ namespace MyShooter
         }
         public void Die()
         {
-             md2.clearMesh();
-             md22.clearMesh();
-             md23.clearMesh();
-             md21.clearMesh();       
+             body.clearMesh();
+             weapon.clearMesh();
+             muzzleFlash.clearMesh();
+             head.clearMesh();       
         }
         public double getXaxis()
         {
@@ -655,11 +655,11 @@ namespace MyShooter
             Vector3 upvector = new Vector3(0, 0, 1);
             currentpos.Normalize();
             angle = Vector3.DotProduct(upvector, currentpos);
-            double retation = (Math.Acos(angle) * 180 / Math.PI) + 270;
+            double rotation = (Math.Acos(angle) * 180 / Math.PI) + 270;
             if (currentx < 0)
-                retation = (Math.Asin(angle) * 180 / Math.PI) + 180;
+                rotation = (Math.Asin(angle) * 180 / Math.PI) + 180;
             if (angle < 0.9999 && angle > -0.9999)
-                Gl.glRotated(retation, 0, 0, 1);
+                Gl.glRotated(rotation, 0, 0, 1);
         }
         public void Draw()
         {
@@ -673,19 +673,19 @@ namespace MyShooter
             Gl.glFlush();
             if (Health == 0 && timer % 2 == 0)
             {
-                md2.renderAnimation(Animation);
-                md21.renderAnimation(Animation);
-                md22.renderAnimation(Animation);
+                body.renderAnimation(Animation);
+                head.renderAnimation(Animation);
+                weapon.renderAnimation(Animation);
                 if (Animation != "die")
-                    md23.renderAnimation(Animation);
+                    muzzleFlash.renderAnimation(Animation);
             }
             else
             {
-                md2.renderAnimation(Animation);
-                md21.renderAnimation(Animation);
-                md22.renderAnimation(Animation);
+                body.renderAnimation(Animation);
+                head.renderAnimation(Animation);
+                weapon.renderAnimation(Animation);
                 if (Animation != "die")
-                    md23.renderAnimation(Animation);
+                    muzzleFlash.renderAnimation(Animation);
             }
             Gl.glPopMatrix();
             Gl.glFlush();

@@ -297,7 +297,7 @@ namespace MyShooter
                 {
                     if (Opp[j].Health <= 0)
                     {
-                        if (Opp[j].Die2())
+                        if (Opp[j].PlayDeath())
                         {
                             if (Opp[j].hasHealthPack)
                                 this.Bonus.Add(new Bonus(Opp[j].getXaxis(), Opp[j].getZaxis(), BonusType.HealthPack));
