@@ -111,9 +111,9 @@ namespace MyShooter
             for (int i = 0; i < 5; i++)
             {
                 int x = r.Next(-10, 10) * 5;
-                int y = r.Next(-10, 10); ;
                 int z = r.Next(-10, 10);
-                Opp.Add(new Opponents(x, y, camera.P, 1000.0, (z > 0 ? true : false)));
+                int chance = r.Next(-10, 10);
+                Opp.Add(new Opponents(x, z, camera.P, 1000.0, chance > 0));
             }
             LoadTexture("sky/Side1.png", out BottomTex);
             LoadTexture("sky/Side5.png", out BackTex);
@@ -303,9 +303,9 @@ namespace MyShooter
                                 this.Bonus.Add(new Bonus(Opp[j].getXaxis(), Opp[j].getZaxis(), BonusType.HealthPack));
                             Opp.RemoveAt(j);
                             int x = r.Next(-10, 10);
-                            int y = r.Next(-10, 10); ;
                             int z = r.Next(-10, 10);
-                            Opp.Add(new Opponents(x, y, camera.P, 1000.0, (z > 0 ? true : false)));
+                            int chance = r.Next(-10, 10);
+                            Opp.Add(new Opponents(x, z, camera.P, 1000.0, chance > 0));
                         }
                     }
                     BoundingSphere ammo = BoundingSphere.FromSphere(1);
@@ -417,26 +417,26 @@ namespace MyShooter
         {
             if (Health > 0)
             {
-                short esc = GetKeyState(87);
-                if ((esc & 0x8000) == 0x8000)
+                short keyState = GetKeyState((int)Keys.W);
+                if ((keyState & 0x8000) == 0x8000)
                 {
                     camera.P.Y = 0.1f;
                     camera.MoveForward(0.9f);
                 }
-                esc = GetKeyState(83);
-                if ((esc & 0x8000) == 0x8000)
+                keyState = GetKeyState((int)Keys.S);
+                if ((keyState & 0x8000) == 0x8000)
                 {
                     camera.P.Y = 0.1f;
                     camera.MoveBackward(0.9f);
                 }
-                esc = GetKeyState(65);
-                if ((esc & 0x8000) == 0x8000)
+                keyState = GetKeyState((int)Keys.A);
+                if ((keyState & 0x8000) == 0x8000)
                 {
                     camera.P.Y = 0.1f;
                     camera.MoveLeft(0.9f);
                 }
-                esc = GetKeyState(68);
-                if ((esc & 0x8000) == 0x8000)
+                keyState = GetKeyState((int)Keys.D);
+                if ((keyState & 0x8000) == 0x8000)
                 {
                     camera.P.Y = 0.1f;
                     camera.MoveRight(0.9f);
@@ -492,7 +492,7 @@ namespace MyShooter
         {
         }
 
-        private void Form1_SizeChanged(object sender, EventArgs e)
+        private void MyShooter_SizeChanged(object sender, EventArgs e)
         {
             Gl.glViewport(0, 0, oglCtrl.Width, oglCtrl.Height);
             this.init();
@@ -594,7 +594,7 @@ namespace MyShooter
             this.FormBorderStyle = FormBorderStyle.None;
             this.Name = "MyShooter";
             this.Text = "MyShooter";
-            this.SizeChanged += new EventHandler(this.Form1_SizeChanged);
+            this.SizeChanged += new EventHandler(this.MyShooter_SizeChanged);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
