@@ -16,8 +16,8 @@ namespace MyShooter
         public Vector3 U;
         public Vector3 D;
         //jump
-        bool iSjump = false;
-        bool iSdown = false;
+        bool isJumping = false;
+        bool isFalling = false;
         double jump = 0;
 
        
@@ -90,28 +90,28 @@ namespace MyShooter
             OGL.setColor(1, 1, 1);
             OGL.setAnim(OGL.m1.animationPool[0].getName());
         }
-        public void iSJump()
+        public void Rise()
         {
             jump += 0.004;
             if (jump >= 0.02)
             {
-                iSjump = false;
-                iSdown = true;
-                iSDown();
+                isJumping = false;
+                isFalling = true;
+                Fall();
             }   
         }
         public void Jump()
         {
-            iSjump = true;
+            isJumping = true;
         }
-        public void iSDown()
+        public void Fall()
         {
             if (jump <= -0.008)
-                iSdown = false;
-            if (iSdown)
+                isFalling = false;
+            if (isFalling)
                 jump -= 0.004;
         }
-        public void d()
+        public void DrawRifle()
         {
            
             Gl.glPushMatrix();                                                      
@@ -122,17 +122,17 @@ namespace MyShooter
         {
 
             Gl.glPushMatrix();
-            if (iSjump)
+            if (isJumping)
             {
-                iSJump();
+                Rise();
                 P.Y = (float)jump * 90;
             }
-            else if (iSdown)
+            else if (isFalling)
             {
-                iSDown();
-                P.Y = iSdown ? (float)jump * 90 : 0;
+                Fall();
+                P.Y = isFalling ? (float)jump * 90 : 0;
             }
-            else if (!iSdown && !iSjump)
+            else if (!isFalling && !isJumping)
                 jump = 0;
             Gl.glTranslatef(0, -0.01f, -0.07f);
 
