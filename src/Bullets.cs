@@ -93,7 +93,7 @@ namespace MyShooter
                 interp = 0.0F;
             }
 
-            //there can be wararound
+            //there can be wraparound
             if (frame < start || frame >= end)
                 frame = start;
 
@@ -347,7 +347,6 @@ namespace MyShooter
             for (int i = 0; i < numTriangles; i++)
             {
                 Triangle triangle = _mesh.trianglePool[i];
-                triangle = _mesh.trianglePool[i];
 
                 GetVertexList(triangle, vertexIndices);
                 GetTextureCoordinateList(triangle, texCoordIndices);
@@ -378,16 +377,12 @@ namespace MyShooter
         public Vector3 VectorScale(float s, Vector3 v)
         {
 
-            Vector3 vec;
-            vec = new Vector3(s * v.getX(), s * v.getY(), s * v.getZ());
-            return vec;
+            return new Vector3(s * v.getX(), s * v.getY(), s * v.getZ());
         }
 
         public Vector3 VectorAdd(Vector3 u, Vector3 v)
         {
-            Vector3 vec;
-            vec = new Vector3(u.getX() + v.getX(), u.getY() + v.getY(), u.getZ() + v.getZ());
-            return vec;
+            return new Vector3(u.getX() + v.getX(), u.getY() + v.getY(), u.getZ() + v.getZ());
         }
         public Vector3 GetVector(Vertex vertex)
         {
@@ -428,8 +423,8 @@ namespace MyShooter
                 DateTime tmp = System.DateTime.Now;
                 float elapsedsec = (float)(tmp - _prevFrameTime).TotalSeconds;
 
-                float fps = 1.0F / 3.0F;
-                tweenFactor += elapsedsec / fps;
+                float secondsPerFrame = 1.0F / 3.0F;
+                tweenFactor += elapsedsec / secondsPerFrame;
 
                 if (tweenFactor > 1.0f)
                 {
@@ -521,7 +516,7 @@ namespace MyShooter
         public void Scale(float sx, float sy, float sz)
         {
             Center = ScaleVector(sx, sy, sz, Center);
-            float m = (float)Math.Max(Math.Abs(sx), Math.Max(Math.Abs(sy), Math.Abs(sz)));
+            float m = Math.Max(Math.Abs(sx), Math.Max(Math.Abs(sy), Math.Abs(sz)));
             R *= m; // scale the radius by no more than any of the axes. This will envelop the scaled object (but sometimes too well!)
         }
 
@@ -663,7 +658,6 @@ namespace MyShooter
         }
         public void Draw()
         {
-            float[] f = new float[16];
             Gl.glPushMatrix();
             Move();
             Gl.glRotated(-90, 1, 0, 0);

@@ -105,7 +105,7 @@ namespace MyShooter
         }
         public void Draw()
         {
-            Gl.glPushMatrix();;
+            Gl.glPushMatrix();
             if (this.type == BonusType.HealthPack)
             {
                 Gl.glEnable(Gl.GL_TEXTURE_2D);
