@@ -555,17 +555,17 @@ namespace MyShooter
         public double interval = 0;
         public DateTime lastfire = new DateTime();
         private int timer = 500;
-        public Opponents(double xaxis1, double zaxis1)
+        public Opponents(double x, double z)
         {
-           xaxis = xaxis1;
-           zaxis = zaxis1;
+           xaxis = x;
+           zaxis = z;
            LoadObjects(); 
         }
-        public Opponents(double xaxis1, double zaxis1, Vector3 LookAt, double fireinterval, bool _hasHealthPack)
+        public Opponents(double x, double z, Vector3 LookAt, double fireinterval, bool _hasHealthPack)
         {
             _lookat = LookAt;
-            xaxis = xaxis1;
-            zaxis = zaxis1;
+            xaxis = x;
+            zaxis = z;
             interval = fireinterval;
             Health = 100;
             Animation = "fire";
@@ -628,9 +628,9 @@ namespace MyShooter
             return zaxis;
         }
        
-        public void LookAt(Vector3 Direction)
+        public void LookAt(Vector3 target)
         {
-            _lookat = Direction;
+            _lookat = target;
         }
         public Vector3 getCurrPos()
         {

@@ -13,10 +13,10 @@ namespace MyShooter
         private double zaxis = 0.0;
         private BonusType type;
         private UInt32 TexID;
-        public Bonus(double xaxis1, double zaxis1, BonusType t)
+        public Bonus(double x, double z, BonusType t)
         {
-            this.xaxis = xaxis1;
-            this.zaxis = zaxis1;
+            this.xaxis = x;
+            this.zaxis = z;
             this.yaxis = -2;
             this.type = t;
             this.LoadObjects();
