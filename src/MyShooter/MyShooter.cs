@@ -98,7 +98,7 @@ namespace MyShooter
             timer1.Enabled = true;
             Gl.glMatrixMode(Gl.GL_PROJECTION);
             Gl.glLoadIdentity();
-            Glu.gluPerspective(60, (double)oglCtrl.Width / (double)oglCtrl.Height, 0.01,1000);
+            Glu.gluPerspective(60, (double)oglCtrl.Width / oglCtrl.Height, 0.01,1000);
             Gl.glEnable(Gl.GL_DEPTH_TEST);
             Gl.glClearDepth(1.0f);
             camera = new FirstPersonCamera(0.0f, 0.0f, 1.0f, 0.0f, 0.0f,0.0f, 0.0f, 1.0f, 0.0f);
